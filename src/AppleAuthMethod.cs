@@ -6,7 +6,6 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
     using VallaLio.Seed.Cryptography;
     using VallaLio.Seed.NLayer.ExceptionHandling;
     using VallaLio.Seed.NLayer.Query;
-    using VallaLio.Seed.Resources.Enums;
     using VallaLio.Seed.Validator;
     using System;
     using System.Collections.Generic;
