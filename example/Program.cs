@@ -1,6 +1,5 @@
 namespace VallaLio.Example
 {
-    using VallaLio.Business.Membership.Code;
     using VallaLio.Business.Membership.Domain.AuthMethodContext;
     using VallaLio.Business.Membership.Domain.UserContext;
     using VallaLio.Business.Membership.Service.BaseDto;
@@ -39,7 +38,7 @@ namespace VallaLio.Example
                             values.Add(value);
                         }
 
-                        Console.WriteLine(user.AuthValues.First(r => r.AttributeCode == CodeConst.AuthAttribute.CryptoAppleKey.Code).Value);
+                        Console.WriteLine(user.AuthValues.First().Value);
                     }
                     else if (words[0] == "auth" || words[0] == "get")
                     {
