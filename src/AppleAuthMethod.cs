@@ -25,8 +25,8 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
             var errores = new List<InvalidItem>();
 
             // Verify CryptoAppleKey not in another user
-            var existCryptoEmail = new[] { Crypto.GetHash(appleKeyData?.Value), cryptoAppleKeyData?.Value }.Any(r => UserByCryptoAppleKey(r, context) is User owner && owner.Id != user.Id);
-            if (existCryptoEmail)
+            var existCryptoAppleKey = new[] { Crypto.GetHash(appleKeyData?.Value), cryptoAppleKeyData?.Value }.Any(r => UserByCryptoAppleKey(r, context) is User owner && owner.Id != user.Id);
+            if (existCryptoAppleKey)
             {
                 errores.Add(new InvalidItem("Ya existe una cuenta vinculada a este usuario de apple.", "CryptoAppleKeyCantBeEmpty"));
             }
