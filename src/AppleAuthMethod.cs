@@ -19,7 +19,6 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
         /// <inheritdoc/>
         public void ApplyAuthMethod(ICollection<AuthAttributeDto> authAttributeData, User user, Seed.NLayer.Data.IDataContext context)
         {
-            context.GetView<User, Guid>();
             var appleKeyData = authAttributeData.FirstOrDefault(r => r.AttributeCode.Equals(CodeConst.AuthAttribute.AppleKey.Code));
             var cryptoAppleKeyData = authAttributeData.FirstOrDefault(r => r.AttributeCode.Equals(CodeConst.AuthAttribute.CryptoAppleKey.Code));
             var errores = new List<InvalidItem>();
@@ -128,8 +127,7 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
 
         private static User UserByCryptoAppleKey(string cryptoKey, Seed.NLayer.Data.IDataContext context)
         {
-            var authValueView = context.GetView<AuthMethodValue, int>();
-            var authValue = authValueView.Query(av => av.AttributeCode.Equals(CodeConst.AuthAttribute.CryptoAppleKey.Code) && av.Value.Equals(cryptoKey, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+            var authValue = context.GetView<AuthMethodValue, int>().Query(av => av.AttributeCode.Equals(CodeConst.AuthAttribute.CryptoAppleKey.Code) && av.Value.Equals(cryptoKey, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
             if (authValue == null)
             {
                 return null;
