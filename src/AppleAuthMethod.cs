@@ -12,7 +12,7 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
     using System.Linq;
 
     /// <summary>
-    /// Plugin de AuthMetod para apple para autenticación por apple id.
+    /// Plugin de AuthMethod para apple para autenticación por apple id.
     /// </summary>
     public class AppleAuthMethod : IAuthMethodPluginService
     {
